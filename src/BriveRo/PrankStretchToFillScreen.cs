@@ -1,0 +1,71 @@
+using UnityEngine;
+
+namespace BriveRo{
+	public class PrankStretchToFillScreen : MonoBehaviour {
+
+		public static PrankStretchToFillScreen instance;
+
+		public Camera cam;
+
+		/// <summary>
+		/// f1 and f2 are screen-to-reference ratios; a 1280 by 1920 screen against 640 by 960 gives
+		/// 2 and 2.
+		/// </summary>
+		public float f1, f2;
+
+		public float width=640;
+		public float height=960;
+
+		float startCamSize;
+
+		Vector3 startScale;
+
+		void Start () {
+			if(null==instance){
+				instance=this;
+			}
+			InitCamera();
+			startScale=transform.localScale;
+			SetScale();
+		}
+
+		public void InitCamera(){
+			// Falls back to the parent's camera, then this object's own, then the main camera.
+			if(null==cam && null==GetComponent<Camera>()){
+				cam=transform.parent.GetComponent<Camera>();
+			}
+			if(null==cam){
+				cam=GetComponent<Camera>();
+			}
+			if(null==cam){
+				cam=Camera.main;
+			}
+			if(cam.orthographic){
+				startCamSize=cam.orthographicSize;
+			} else {
+				startCamSize=cam.fieldOfView;
+			}
+		}
+
+		void Update () {
+			SetScale();
+			// Only the first instance rescales the camera, so several of these components don't
+			// compound the change.
+			if(this==instance){
+				if(cam.orthographic){
+					cam.orthographicSize=startCamSize*f2;
+				} else {
+					cam.fieldOfView=startCamSize*f2;
+				}
+			}
+			
+			transform.localScale=new Vector3(startScale.x*f1,startScale.y*f2,startScale.z);
+		}
+
+		public void SetScale(){
+			f1=Screen.width/width;
+			f2=Screen.height/height;
+		}
+
+	}
+}

@@ -57,7 +57,7 @@ public class LevelEditor : MonoBehaviour
             print(ResourcePath);
 
             GameObject sprite = Resources.Load(ResourcePath, typeof(GameObject)) as GameObject; ;
-            // Each pass overwrites CreatedLevel, so it only holds the last piece placed.
+            // Each pass overwrites CreatedLevel with the last piece placed; its parent holds the whole level.
             CreatedLevel = Instantiate(sprite, Details.position, Details.Rotation)  as GameObject;
             CreatedLevel.transform.parent = anEmptyObject.transform;
 
@@ -75,7 +75,7 @@ public class LevelEditor : MonoBehaviour
         //Delete old created level
         if (CreatedLevel != null)
         {
-            Destroy(CreatedLevel);
+            Destroy(CreatedLevel.transform.parent.gameObject);
         }
         // Start runs again to place the level now marked as current.
         Start();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using QualatraLevelManager;
 using QualatraTools;
+using TextTool = BriveRo.PrankTextTool;
 
 namespace DraraDor 
 {

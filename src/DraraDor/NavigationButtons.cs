@@ -186,6 +186,8 @@ namespace DraraDor
 	                        LoadLevel();
 	                    }
 
+	                    StartCoroutine(DestroyMyLevelCompleted(0f));
+
 	                }
 			
 

@@ -133,19 +133,19 @@ namespace UnityStub
 			var m = Method(c.GetType(), name);
 			if (m == null) return false;
 			var ps = m.GetParameters();
-			object arg = null;
-			if (ps.Length == 1)
-			{
-				var type = ps[0].ParameterType;
-				arg = value == null || type.IsInstanceOfType(value) ? value ?? (type.IsValueType ? Activator.CreateInstance(type) : null)
-					: Convert.ChangeType(value, type);
-			}
 			try
 			{
-				object result = m.Invoke(c, ps.Length == 1 ? new[] { arg } : null);
+				object[] args = null;
+				if (ps.Length == 1)
+				{
+					var type = ps[0].ParameterType;
+					args = new[] { value == null || type.IsInstanceOfType(value) ? value ?? (type.IsValueType ? Activator.CreateInstance(type) : null)
+						: Convert.ChangeType(value, type) };
+				}
+				object result = m.Invoke(c, args);
 				if (name == "Start" && result is IEnumerator routine) StartCoroutine((MonoBehaviour)c, routine);
 			}
-			catch (TargetInvocationException e) { Report(e.InnerException); }
+			catch (Exception e) { Report(e is TargetInvocationException t ? t.InnerException : e); }
 			return true;
 		}
 

@@ -74,7 +74,6 @@ namespace UnityEngine
 		}
 
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public Color color { get => colors.TryGetValue("_Color", out var c) ? c : Color.white; set => SetColor("_Color", value); }
 		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
 		public void SetTexture(string name, Texture texture) => textures[name] = texture;
 		public void SetColor(string name, Color color) => colors[name] = color;

@@ -339,11 +339,11 @@ namespace UnityStub
 			foreach (var line in System.IO.File.ReadAllLines(path))
 			{
 				var p = line.Split('\t');
-				if (p.Length == 3) PlayerPrefs.values[p[0]] = p[1] == "int" ? int.Parse(p[2]) : p[1] == "float" ? float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) : (object)p[2];
+				if (p.Length == 3) PlayerPrefs.values[p[0]] = p[1] == "int" ? int.Parse(p[2]) : (object)p[2];
 			}
 		}
 
 		public static void SavePrefs(string path) => System.IO.File.WriteAllLines(path, PlayerPrefs.values.Select(p =>
-			p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture)));
+			p.Key + "\t" + (p.Value is int ? "int" : "string") + "\t" + p.Value));
 	}
 }

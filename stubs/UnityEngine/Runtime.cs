@@ -84,12 +84,9 @@ namespace UnityEngine
 			mousePresent = true;
 		}
 
-		public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key.ToString());
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key.ToString());
-		public static bool GetButton(string name) => held.Contains(name);
 		public static bool GetButtonDown(string name) => down.Contains(name);
-		public static bool GetButtonUp(string name) => up.Contains(name);
 		public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
 		public static bool GetMouseButtonDown(int button) => down.Contains("mouse" + button);
 		public static bool GetMouseButtonUp(int button) => up.Contains("mouse" + button);
@@ -103,11 +100,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 		public static void SetInt(string key, int value) => values[key] = value;
-		public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-		public static void SetFloat(string key, float value) => values[key] = value;
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetString(string key, string value) => values[key] = value;
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() => values.Clear();
 	}
 

@@ -181,15 +181,15 @@ namespace UnityEngine
 				if (body.useGravity) body.velocity += gravity * dt;
 				body.transform.position += body.velocity * dt;
 			}
-			var colliders = Colliders();
+			var colliders = Colliders().Select(c => (collider: c, body: c.Body, bounds: c.bounds)).ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			var entered = new List<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
-					Collider a = colliders[i], b = colliders[j];
-					Component ba = a.Body, bb = b.Body;
-					if ((ba is null && bb is null) || (!(ba is null) && ReferenceEquals(ba, bb)) || !a.bounds.Intersects(b.bounds)) continue;
+					Collider a = colliders[i].collider, b = colliders[j].collider;
+					Component ba = colliders[i].body, bb = colliders[j].body;
+					if ((ba is null && bb is null) || (!(ba is null) && ReferenceEquals(ba, bb)) || !colliders[i].bounds.Intersects(colliders[j].bounds)) continue;
 					now.Add((a, b));
 					if (!touching.Contains((a, b))) entered.Add((a, b));
 				}

@@ -61,9 +61,17 @@ public static partial class Scenes
 		return Host.Prefab(g);
 	}
 
-	static ControlButtons Button(string name, int type, float x, float y, GameObject parent, tk2dCamera camera2D)
+	// A control's 2D Toolkit button sends OnClickDown and OnClickUp where held, else OnClick; a knob
+	// follows the pointer.
+	static ControlButtons Button(string name, int type, float x, float y, GameObject parent, tk2dCamera camera2D, bool held = false)
 	{
-		var b = Obj(name, x, y, 0, parent).Add<ControlButtons>();
+		var g = Obj(name, x, y, 0, parent);
+		g.Box(Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f));
+		var input = g.Add<tk2dUIItem>();
+		if (held) (input.downMessage, input.upMessage) = ("OnClickDown", "OnClickUp");
+		else input.clickMessage = "OnClick";
+		input.followPointer = type < 0;
+		var b = g.Add<ControlButtons>();
 		b.buttonType = type;
 		b.camera2D = camera2D;
 		return b;
@@ -79,7 +87,8 @@ public static partial class Scenes
 	}
 
 	// What the girl's animator controller does: jump while in the air, attack while AttackIdx is
-	// set until the throw clears Items_Bool, and go back to idle once an item is out.
+	// set until the throw clears Items_Bool, and go back to idle once an item is out or the attack
+	// or take-out clip has played to its end.
 	static void GirlController(Animator a)
 	{
 		var state = a.GetCurrentAnimatorStateInfo(0);
@@ -87,7 +96,11 @@ public static partial class Scenes
 		else if (!a.GetBool("Jump") && state.IsName("na_Jump_00_up")) a.Play("IdleMoves_NA");
 		else if (a.GetInteger("AttackIdx") != 0 && !state.IsTag("InAttack")) a.Play("na_Attack_00");
 		else if (state.IsTag("InAttack") ? !a.GetBool("Items_Bool") : state.IsName("na_TakeOutItem_00") && a.GetBool("Items_Bool")) a.Play("IdleMoves_NA");
+		else if ((state.IsTag("InAttack") || state.IsName("na_TakeOutItem_00")) && a.stateTime >= ClipLength) a.Play("IdleMoves_NA");
 	}
+
+	// The girl's take-out and attack clips: their length, and when their events come.
+	const float ClipLength = 1f, ClipEventTime = 0.3f;
 
 	static void Game()
 	{
@@ -112,6 +125,8 @@ public static partial class Scenes
 		var animator = girl.Add<Animator>();
 		animator.state = "IdleMoves_NA";
 		animator.stateTags["na_Attack_00"] = "InAttack";
+		animator.stateEvents["na_TakeOutItem_00"] = new AnimationEvent { time = ClipEventTime, functionName = "InstanceItem" };
+		animator.stateEvents["na_Attack_00"] = new AnimationEvent { time = ClipEventTime, functionName = "ThroughItem" };
 		animator.controller = GirlController;
 		animator.rootMotionParameter = "Speed";
 		animator.rootMotionSpeed = 1.5f;
@@ -125,15 +140,17 @@ public static partial class Scenes
 		character.itemPoint = new[] { Obj("Hand", 0.3f, 1.2f, 0.8f, girl).transform };
 		character.throughPower = new float[] { 300, 500, 800 };
 
+		// The controls' camera shows 10 units from y -105 to -95, 72 pixels a unit on 1280x720.
+		var uiCamera = Obj("UICamera", 0, -100, -10).Add<Camera>().Ortho(5);
+		var camera2D = uiCamera.gameObject.Add<tk2dCamera>();
 		var controls = Obj("Controls", 0, -100, 0);
-		var camera2D = controls.Add<tk2dCamera>();
-		var knob = Button("Knob", -1, -5, 0, controls, camera2D);
-		var aim = Button("AimKnob", -2, 5, 0, controls, camera2D);
+		var knob = Button("Knob", -1, -5, 0, controls, camera2D, true);
+		var aim = Button("AimKnob", -2, 5, 0, controls, camera2D, true);
 		character.joystick = knob;
 		foreach (int i in new[] { 0, 1, 2, 4 }) Button("Item" + i, i, i - 2, 2, controls, camera2D);
-		Button("Attack", 5, 3, -2, controls, camera2D);
-		Button("Jump", 6, 4, -2, controls, camera2D);
-		var hud = Obj("HUD", 0, -120, 0);
+		Button("Attack", 5, 3, -2, controls, camera2D, true);
+		Button("Jump", 6, 4, -2, controls, camera2D, true);
+		var hud = Obj("HUD", 0, -96, 0);
 		Button("Pause", 10, -2, 0, hud, camera2D).pauseRender = Obj("PauseMark", 0, 1, 0, hud).Renderer("pause", false);
 		Button("Reload", 11, 2, 0, hud, camera2D);
 

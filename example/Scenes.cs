@@ -94,8 +94,8 @@ public static partial class Scenes
 	static quitMenuTest QuitMenu(string name)
 	{
 		var quit = Obj(name, 0, 0, 0).Add<quitMenuTest>();
-		quit.imageBackground = Texture("quit_menu", 256, 128);
-		quit.imageBackgroundResume = Texture("resume_menu", 256, 128);
+		quit.imageBackground = Texture("quit_menu", 512, 256);
+		quit.imageBackgroundResume = Texture("resume_menu", 512, 256);
 		quit.Middle = true;
 		quit.imageSizeLandscape = quit.imageSizePortrait = 0.5f;
 		quit.rayban = true;

@@ -140,6 +140,7 @@ public class CharacterControl : MonoBehaviour {
 			{
 				moveDirection.y -= gravity * Time.deltaTime;
 				chrAnimator.SetFloat("JumpVelocity", moveDirection.y - jumpSpeed * 0.5f);
+				chrController.Move(moveDirection * Time.deltaTime);
 			}
 		}
 	}

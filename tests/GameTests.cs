@@ -8,6 +8,10 @@ using Xunit;
 // types 0 and 1 at spawn points 4 and 5, so it needs 3 presents.
 public class GameTests
 {
+	// Where the on-screen controls sit, in screen pixels; Pause and Reload show with the mouse on too.
+	const string Knob = " 280 360", AimKnob = " 1000 360", Item0 = " 496 504", Item4 = " 784 504", Attack = " 856 216", Jump = " 928 216",
+		Pause = " 496 648", Reload = " 784 648";
+
 	static void Level(int level)
 	{
 		Play.Start("Menu");
@@ -63,13 +67,26 @@ public class GameTests
 	[Fact]
 	public void WalksByTheStickWithoutAMouse()
 	{
-		Play.Start("GAME", "mouse off", "wait 3.1", "send Knob OnClickDown");
+		Play.Start("GAME", "mouse off", "wait 3.1", "press" + Knob);
 		var knob = Play.At("Knob");
-		Play.Do($"move Knob {knob.x} {knob.y + 1} {knob.z}", "wait 1");
+		Play.Do("drag 280 432", "wait 1");
 		Assert.InRange(Play.At("Girl").z, 2.5f, 3.5f);
-		Play.Do("send Knob OnClickUp", "wait 0.5");
+		Play.Do("release 280 432", "wait 0.5");
 		Near(knob, Play.At("Knob"));
 		Assert.InRange(Play.At("Girl").z, 2.5f, 3.5f);
+
+		// A tap beside each control does nothing.
+		int mark = Play.Output.Count;
+		Play.Do(new[] { Knob, AimKnob, Item0, Item4, Attack, Jump, Pause, Reload }.Select(c => "tap" + c.Replace(" 1000 ", " 1040 ").Replace(" 280 ", " 240 ")
+			.Replace(" 504", " 544").Replace(" 216", " 256").Replace(" 648", " 688")).Append("wait 0.5").ToArray());
+		Assert.Equal(mark, Play.Output.Count);
+		Assert.Equal("IdleMoves_NA", Play.Get<Animator>("Girl").state);
+		Assert.Equal(1f, Time.timeScale);
+		Near(knob, Play.At("Knob"));
+		Assert.InRange(Play.At("Girl").z, 2.5f, 3.5f);
+
+		Play.Do("tap" + Jump, "wait 0.1");
+		Assert.True(Play.At("Girl").y > 0.5f);
 	}
 
 	[Fact]
@@ -83,15 +100,15 @@ public class GameTests
 		Assert.DoesNotContain(Play.All("Present(Clone)"), g => g.transform.position == Scenes.SpawnPoints[0]);
 	}
 
-	// Takes item KEY out, puts an alien at (0, 0, 4) in the throw's way, and throws.
+	// Takes item KEY out, throws, and puts an alien at (0.3, 0, 3) in the throw's way.
 	static Rigidbody Throw(string key, string attack, string item, string alien = "Alien0(Clone)")
 	{
-		Play.Start("GAME", "wait 3.1", "key " + key, "send Girl InstanceItem 0");
+		Play.Start("GAME", "wait 3.1", "key " + key, "wait 0.3");
 		var body = Play.Get<Rigidbody>(item);
 		Assert.Equal(Play.Find("Hand").transform, body.transform.parent);
 		Assert.Contains(body.GetComponent<ItemCtrl>().mat.material.mainTexture, body.GetComponent<ItemCtrl>().tex);
-		if (alien != null) Play.Do($"move {alien} 0 0 4");
-		Play.Do(attack, "send Girl ThroughItem");
+		Play.Do(attack, "wait 0.3");
+		if (alien != null) Play.Do($"move {alien} 0.3 0 3");
 		return body;
 	}
 
@@ -101,21 +118,23 @@ public class GameTests
 		var body = Throw("Alpha1", "key Fire1", "Item0(Clone)", null);
 		Assert.Null(body.transform.parent);
 		Assert.InRange(body.velocity.magnitude, 9.5f, 10.5f);
+
+		// An attack with nothing in hand throws nothing and goes back to idle; the next pick throws.
+		Play.Do("key Fire1", "wait 1.2");
+		Assert.Equal("IdleMoves_NA", Play.Get<Animator>("Girl").state);
+		Play.Do("key Alpha2", "wait 0.3", "key Fire2", "wait 0.3");
+		Assert.InRange(Play.All("Item1(Clone)").Single().GetComponent<Rigidbody>().velocity.magnitude, 15.5f, 16.5f);
 		Play.Do("wait 10.1");
 		Assert.False(body);
 		Assert.NotNull(Play.Find("Poof(Clone)"));
-
-		body = Throw("Alpha2", "key Fire2", "Item1(Clone)", null);
-		Assert.InRange(body.velocity.magnitude, 15.5f, 16.5f);
 	}
 
 	[Fact]
 	public void AttackButtonGivesAttackByPressLength()
 	{
-		Play.Start("GAME", "mouse off", "wait 3.1", "send Item4 OnClick", "send Girl InstanceItem 0",
-			"send Attack OnClickDown", "wait 1.2", "send Attack OnClickUp", "send Girl ThroughItem");
+		Play.Start("GAME", "mouse off", "wait 3.1", "tap" + Item4, "wait 0.3", "press" + Attack, "wait 1.2", "release" + Attack, "wait 0.3");
 		Assert.InRange(Play.All("Item4(Clone)").Single().GetComponent<Rigidbody>().velocity.magnitude, 15.5f, 16.5f);
-		Play.Do("send Item0 OnClick", "send Girl InstanceItem 0", "send Attack OnClickDown", "send Attack OnClickUp", "send Girl ThroughItem");
+		Play.Do("tap" + Item0, "wait 0.3", "click" + Attack, "wait 0.3");
 		Assert.InRange(Play.All("Item0(Clone)").Single().GetComponent<Rigidbody>().velocity.magnitude, 9.5f, 10.5f);
 	}
 
@@ -182,7 +201,7 @@ public class GameTests
 		Assert.True(Play.All("Present(Clone)").Length < 3);
 
 		int presents = Play.All("Present(Clone)").Length, carried = thief.giftsPicked;
-		Play.Do("key Alpha1", "send Girl InstanceItem 0", $"move Alien2(Clone) 0 0 4", "key Fire1", "send Girl ThroughItem", "wait 0.5");
+		Play.Do("key Alpha1", "wait 0.3", "key Fire1", "wait 0.3", "move Alien2(Clone) 0.3 0 3", "wait 0.5");
 		Assert.Equal(EnemyState.dead, thief.state);
 		Assert.False(thief.gift.enabled);
 		Assert.Equal(presents + carried, Play.All("Present(Clone)").Length);
@@ -204,12 +223,16 @@ public class GameTests
 	public void WinsOnceEveryPresentIsCollected()
 	{
 		Play.Start("GAME", "wait 3.1", "move Girl 0 0 6", "wait 0.1", "move Girl -6 0 6", "wait 0.1");
+		// The last present is taken back in mid-jump, and the girl still lands.
+		Play.Do("key Jump", "wait 0.1");
 		var alien = Play.At("Alien1(Clone)");
-		Play.Do($"move Girl {alien.x} 0 {alien.z}", "wait 0.1");
+		Play.Do($"move Girl {alien.x} {Play.At("Girl").y} {alien.z}", "wait 0.1");
 		Assert.Contains("\"3/3\"", Play.Screen());
+		Assert.True(Play.At("Girl").y > 0.5f);
 		Play.Do("wait 2.1");
 		Assert.Contains("text TimeUpText \"Congratulations!\"", Play.Screen());
 		Assert.Contains("[sound] success", Play.Output);
+		Assert.Equal(0f, Play.At("Girl").y, 3);
 		Play.Do("wait 5");
 		Assert.NotNull(Play.Find("LevelCompleted(Clone)"));
 		Assert.True(LevelCompleted.success);
@@ -235,16 +258,16 @@ public class GameTests
 	[Fact]
 	public void PausesAndReloads()
 	{
-		Play.Start("GAME", "send Pause OnClick");
+		Play.Start("GAME", "click" + Pause);
 		Assert.Equal(1f, Time.timeScale);
-		Play.Do("wait 3.1", "send Pause OnClick", "wait 2");
+		Play.Do("wait 3.1", "click" + Pause, "wait 2");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Play.Get<Renderer>("PauseMark").enabled);
 		Assert.Contains("\"Time: 59\"", Play.Screen());
-		Play.Do("send Pause OnClick", "wait 2");
+		Play.Do("click" + Pause, "wait 2");
 		Assert.Contains("\"Time: 57\"", Play.Screen());
 		Assert.False(Play.Get<Renderer>("PauseMark").enabled);
-		Play.Do("send Pause OnClick", "send Reload OnClick", "wait 0.02");
+		Play.Do("click" + Pause, "click" + Reload);
 		Assert.Equal("[scene] GAME 1280x720", Play.Output[Play.Output.Count - 1]);
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -252,15 +275,13 @@ public class GameTests
 	[Fact]
 	public void CameraTurnsTiltsAndComesInFrontOfWalls()
 	{
-		Play.Start("GAME", "mouse off", "wait 0.1", "send AimKnob OnClickDown");
-		var aim = Play.At("AimKnob");
-		Play.Do($"move AimKnob {aim.x + 1} {aim.y} {aim.z}", "wait 0.5");
+		Play.Start("GAME", "mouse off", "wait 0.1", "press" + AimKnob, "drag 1072 360", "wait 0.48");
 		Assert.Equal(180f + 45f, Play.Find("CameraRig").transform.eulerAngles.y, 0);
-		Play.Do($"move AimKnob {aim.x} {aim.y + 1} {aim.z}", "wait 2");
+		Play.Do("drag 1000 432", "wait 2");
 		Assert.Equal(30f, Play.Find("Pivot").transform.localRotation.eulerAngles.x, 1);
-		Play.Do($"move AimKnob {aim.x} {aim.y - 1} {aim.z}", "wait 2");
+		Play.Do("drag 1000 288", "wait 2");
 		Assert.Equal(330f, Play.Find("Pivot").transform.localRotation.eulerAngles.x, 1);
-		Play.Do("send AimKnob OnClickUp");
+		Play.Do("release 1000 288");
 
 		Play.Start("GAME", "wait 0.1", "move Wall 0 2 -2.5", "wait 0.5");
 		var body = Play.Get<Renderer>("Body");

@@ -15,12 +15,22 @@ public class HelperTests
 		return $"click {r.x + r.width / 2} {Screen.height - (r.y + r.height / 2)}";
 	}
 
+	// The buttons drawn lie inside the panel drawn with them.
+	static void ButtonsInside(string panel)
+	{
+		var p = GUI.screen.Single(r => r.kind == "texture" && r.text == panel).rect;
+		var buttons = GUI.screen.Where(r => r.kind == "button").ToArray();
+		Assert.NotEmpty(buttons);
+		Assert.All(buttons, b => Assert.True(b.rect.x >= p.x && b.rect.y >= p.y && b.rect.x + b.rect.width <= p.x + p.width
+			&& b.rect.y + b.rect.height <= p.y + p.height, b.text + " " + b.rect + " outside " + p));
+	}
+
 	[Fact]
 	public void BackKeyInALevelOffersQuitMoreAndCancel()
 	{
 		Play.Start("GAME", "wait 3.5", "key Escape");
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Contains(GUI.screen, r => r.kind == "texture" && r.text == "quit_menu");
+		ButtonsInside("quit_menu");
 		Assert.NotNull(Play.Find("RayBan Object (Quit Menu)"));
 		Play.Do(Click("more"));
 		Assert.Contains("[url] market://details?id=com.example.gingerbreadrun", Play.Output);
@@ -76,6 +86,7 @@ public class HelperTests
 		Assert.Contains(GUI.screen, r => r.kind == "texture" && r.text == "resume_menu");
 		Assert.DoesNotContain(GUI.screen, r => r.kind == "button");
 		Play.Do("wait 0.02");
+		ButtonsInside("resume_menu");
 		Play.Do(Click(" "));
 		Assert.Equal(1f, Time.timeScale);
 		Play.Do("wait 1");

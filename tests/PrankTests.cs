@@ -65,6 +65,13 @@ public class PrankTests
 		Assert.Equal(-30f, Play.Find("Items").transform.localPosition.x, 0);
 		var title = GUI.screen.Single(r => r.kind == "label");
 		Assert.Equal(("Crack", Prank.instance.textColor), (title.text, title.color));
+
+		// The stored category keeps its pages at the next start.
+		Host.Load("Prank");
+		Play.Do("wait 0.02");
+		Assert.True(Play.Get<Renderer>("PageRight").enabled);
+		Play.Do("click 590 380", "click 590 380", "wait 2");
+		Assert.Equal(-30f, Play.Find("Items").transform.localPosition.x, 0);
 	}
 
 	[Fact]

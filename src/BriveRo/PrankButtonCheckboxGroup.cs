@@ -155,7 +155,7 @@ namespace BriveRo
 				_str = PlayerPrefs.GetString(ITEMS_TYPE_TAG, string.Empty);
 				
 				if (type.ToString() == _str)
-					Init();
+					ActionSimple();
 			}
 			else if (Type.Items == type)
 			{

@@ -136,14 +136,30 @@ namespace UnityEngine
 		public bool IsTag(string tag) => this.tag == tag;
 	}
 
-	// Parameters and a current state with no clips. The host may give state tags, a controller that
-	// changes states each frame as an animator controller would, and root motion: the object moves
-	// forward by rootMotionSpeed per unit of the float parameter rootMotionParameter.
+	// What a clip's event calls, and when: functionName is sent with intParameter once the clip has
+	// played for time seconds.
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+	}
+
+	// Parameters and a current state with no clips. The host may give state tags, clip events by
+	// state (each sent once each time its state is entered), a controller that changes states each
+	// frame as an animator controller would, and root motion: the object moves forward by
+	// rootMotionSpeed per unit of the float parameter rootMotionParameter.
 	public class Animator : Behaviour
 	{
 		[NonSerialized] readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 		public string state = "Idle";
 		public Dictionary<string, string> stateTags = new Dictionary<string, string>();
+		public Dictionary<string, AnimationEvent> stateEvents = new Dictionary<string, AnimationEvent>();
+		// How long the current state has played.
+		public float stateTime => state == entered ? played : 0f;
+		[NonSerialized] string entered;
+		[NonSerialized] float played;
+		[NonSerialized] bool eventSent;
 		public Action<Animator> controller;
 		public string rootMotionParameter;
 		public float rootMotionSpeed;
@@ -163,6 +179,18 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			controller?.Invoke(this);
+			if (state != entered)
+			{
+				entered = state;
+				played = 0f;
+				eventSent = false;
+			}
+			played += dt;
+			if (!eventSent && stateEvents.TryGetValue(state, out var e) && played >= e.time)
+			{
+				eventSent = true;
+				SendMessage(e.functionName, e.intParameter);
+			}
 			if (rootMotionParameter == null || dt == 0) return;
 			Vector3 motion = transform.forward * GetFloat(rootMotionParameter) * rootMotionSpeed * dt;
 			var body = GetComponent<CharacterController>();

@@ -77,8 +77,7 @@ public class GameTests
 
 		// A tap beside each control does nothing.
 		int mark = Play.Output.Count;
-		Play.Do(new[] { Knob, AimKnob, Item0, Item4, Attack, Jump, Pause, Reload }.Select(c => "tap" + c.Replace(" 1000 ", " 1040 ").Replace(" 280 ", " 240 ")
-			.Replace(" 504", " 544").Replace(" 216", " 256").Replace(" 648", " 688")).Append("wait 0.5").ToArray());
+		Play.Do("tap 240 360", "tap 1040 360", "tap 496 544", "tap 784 544", "tap 856 256", "tap 928 256", "tap 496 688", "tap 784 688", "wait 0.5");
 		Assert.Equal(mark, Play.Output.Count);
 		Assert.Equal("IdleMoves_NA", Play.Get<Animator>("Girl").state);
 		Assert.Equal(1f, Time.timeScale);

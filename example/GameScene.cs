@@ -61,15 +61,14 @@ public static partial class Scenes
 		return Host.Prefab(g);
 	}
 
-	// A control's 2D Toolkit button sends OnClickDown and OnClickUp where held, else OnClick; a knob
-	// follows the pointer.
-	static ControlButtons Button(string name, int type, float x, float y, GameObject parent, tk2dCamera camera2D, bool held = false)
+	// A control's 2D Toolkit button sends it OnClickDown, OnClickUp and OnClick; a knob follows the
+	// pointer.
+	static ControlButtons Button(string name, int type, float x, float y, GameObject parent, tk2dCamera camera2D)
 	{
 		var g = Obj(name, x, y, 0, parent);
 		g.Box(Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f));
 		var input = g.Add<tk2dUIItem>();
-		if (held) (input.downMessage, input.upMessage) = ("OnClickDown", "OnClickUp");
-		else input.clickMessage = "OnClick";
+		(input.downMessage, input.upMessage, input.clickMessage) = ("OnClickDown", "OnClickUp", "OnClick");
 		input.followPointer = type < 0;
 		var b = g.Add<ControlButtons>();
 		b.buttonType = type;
@@ -144,12 +143,12 @@ public static partial class Scenes
 		var uiCamera = Obj("UICamera", 0, -100, -10).Add<Camera>().Ortho(5);
 		var camera2D = uiCamera.gameObject.Add<tk2dCamera>();
 		var controls = Obj("Controls", 0, -100, 0);
-		var knob = Button("Knob", -1, -5, 0, controls, camera2D, true);
-		var aim = Button("AimKnob", -2, 5, 0, controls, camera2D, true);
+		var knob = Button("Knob", -1, -5, 0, controls, camera2D);
+		var aim = Button("AimKnob", -2, 5, 0, controls, camera2D);
 		character.joystick = knob;
 		foreach (int i in new[] { 0, 1, 2, 4 }) Button("Item" + i, i, i - 2, 2, controls, camera2D);
-		Button("Attack", 5, 3, -2, controls, camera2D, true);
-		Button("Jump", 6, 4, -2, controls, camera2D, true);
+		Button("Attack", 5, 3, -2, controls, camera2D);
+		Button("Jump", 6, 4, -2, controls, camera2D);
 		var hud = Obj("HUD", 0, -96, 0);
 		Button("Pause", 10, -2, 0, hud, camera2D).pauseRender = Obj("PauseMark", 0, 1, 0, hud).Renderer("pause", false);
 		Button("Reload", 11, 2, 0, hud, camera2D);

@@ -109,17 +109,16 @@ public static partial class Scenes
 
 		var settings = Obj("Settings", 0, 0, 0);
 		var prankScreen = Obj("PrankScreen", 0, 0, 0);
-		// A stored choice is read by the options without the checker before the default stores its own.
 		var whenChecker = Obj("WhenChecker", 0, 0, 0).transform;
-		Option("Touches", 1.5f, 3.5f, settings, PrankButtonCheckboxGroup.Type.Touches, whenChecker);
 		whenChecker.parent = Option("Seconds", -1.5f, 3.5f, settings, PrankButtonCheckboxGroup.Type.Seconds, whenChecker).transform;
+		Option("Touches", 1.5f, 3.5f, settings, PrankButtonCheckboxGroup.Type.Touches, whenChecker);
 		var controller = Obj("PrankController", 0, 0, 0).Add<PrankController>();
 		controller.secondsFontNumber = Number("SecondsNumber", -1.5f, 2.3f, settings, 5, true);
 		controller.touchesFontNumber = Number("TouchesNumber", 1.5f, 2.3f, settings, 3, false);
 
 		var categoryChecker = Obj("CategoryChecker", 0, 0, 0).transform;
-		foreach (var (type, x, pages) in new[] { (PrankButtonCheckboxGroup.Type.Effects, 2.25f, 1), (PrankButtonCheckboxGroup.Type.Animations, 0.75f, 3),
-			(PrankButtonCheckboxGroup.Type.Images, -0.75f, 3), (PrankButtonCheckboxGroup.Type.Sounds, -2.25f, 2) })
+		foreach (var (type, x, pages) in new[] { (PrankButtonCheckboxGroup.Type.Sounds, -2.25f, 2), (PrankButtonCheckboxGroup.Type.Images, -0.75f, 3),
+			(PrankButtonCheckboxGroup.Type.Animations, 0.75f, 3), (PrankButtonCheckboxGroup.Type.Effects, 2.25f, 1) })
 			Option(type.ToString(), x, 1.2f, settings, type, categoryChecker).itemsPagesMax = pages;
 		categoryChecker.parent = GameObject.Find("Sounds").transform;
 		PrankButtonAt<PrankButtonPage>("PageLeft", -2.7f, -1, settings, 0.6f).type = PrankButtonPage.Type.Left;

@@ -85,6 +85,7 @@ public class AIController : MonoBehaviour {
 			if (Time.time - time > tiedTime){
 				isTied = false;
 				wrench.enabled = false;
+				agent.Resume();
 				GoToDestination();
 			}
 		}

@@ -50,7 +50,7 @@ public class ControlButtons : MonoBehaviour {
 	
 	public void OnClick() {
 		if (manager.state != GameState.finished && character.isInControl){
-			if (buttonType < 10 && manager.state == GameState.inGame){
+			if (buttonType >= 0 && buttonType < 10 && buttonType != 5 && buttonType != 6 && manager.state == GameState.inGame){
 				character.ChangeItem(buttonType);
 			}
 			else if (buttonType == 10){

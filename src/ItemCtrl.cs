@@ -94,6 +94,7 @@ public class ItemCtrl : MonoBehaviour
                 case 4:
                     col.transform.GetComponent<AIController>().Hit(itemType, transform.position);
                     Instantiate(particleDestroy, transform.position, Quaternion.identity);
+                    Destroy(gameObject);
                     break;
             }
         }

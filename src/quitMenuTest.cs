@@ -339,9 +339,9 @@ public class quitMenuTest : MonoBehaviour {
 		// transparency
 		GUI.color = new Color(1.0f,1.0f,1.0f,0.7f);
 			
-			// The resume button is only drawn while Time.timeScale is 0. The first running frame
-			// only saves the scale and freezes.
-			if (Time.timeScale > 0) {
+			// Where time freezes, the resume button is only drawn once Time.timeScale is 0. The
+			// first running frame only saves the scale and freezes.
+			if (Time.timeScale > 0 && setTimeFreeze == true) {
 				savedTimeScale = Time.timeScale;
 				if (setTimeFreeze == true) {
 					Time.timeScale = 0;

@@ -133,6 +133,11 @@ public class EndScreenTests
 		Assert.Equal(2, Play.All("Level :1-1")[0].transform.childCount);
 		Assert.Single(Play.All("Block(Clone)"));
 		Assert.Null(Play.Find("LevelCompleted(Clone)"));
+
+		// Next places the next level the same way.
+		Play.Do(Success, "wait 3.5", Next, "wait 0.1");
+		Assert.Null(Play.Find("Level :1-1"));
+		Assert.Equal(3, Play.Find("Level :1-2").transform.childCount);
 		Assert.DoesNotContain(Play.Output.Skip(mark), l => l.StartsWith("[scene]"));
 	}
 }

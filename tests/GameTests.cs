@@ -167,16 +167,19 @@ public class GameTests
 		Assert.Equal(EnemyState.dead, Play.Get<AIController>("Alien0(Clone)").state);
 		Assert.False(blast);
 
-		// Tie: the alien hit shows the wrench and stands still for tiedTime.
-		Throw("Alpha4", "key Fire1", "Item4(Clone)");
+		// Tie: the alien hit shows the wrench and stands still for tiedTime, then walks on; the item
+		// is gone.
+		var tie = Throw("Alpha4", "key Fire1", "Item4(Clone)");
 		Play.Do("wait 0.5");
 		var tied = Play.Get<AIController>("Alien0(Clone)");
 		Assert.True(tied.wrench.enabled);
+		Assert.False(tie);
 		var standing = tied.transform.position;
 		Play.Do("wait 3");
 		Near(standing, tied.transform.position);
 		Play.Do("wait 3");
 		Assert.False(tied.wrench.enabled);
+		Assert.True((tied.transform.position - standing).magnitude > 1f);
 
 		// A tying item that meets only the ground is gone.
 		var missed = Throw("Alpha4", "key Fire1", "Item4(Clone)", null);

@@ -92,6 +92,13 @@ public class HelperTests
 		Play.Do("wait 1");
 		Assert.Empty(GUI.screen);
 		Assert.Contains("\"Time: 58\"", Play.Screen());
+
+		// Where time does not freeze, the resume button shows at once.
+		Play.Start("GAME", "wait 3.5");
+		Play.Get<quitMenuTest>("QuitMenu").timeFreeze = false;
+		Play.Do("pause", "wait 0.02");
+		Play.Do(Click(" "), "wait 0.02");
+		Assert.Empty(GUI.screen);
 	}
 
 	class Probe : MonoBehaviour

@@ -102,6 +102,11 @@ public class PrankTests
 		Assert.Null(Play.Find("ScreamSound(Clone)"));
 		Play.Do("wait 6");
 		Assert.Single(Play.All("Spider(Clone)"));
+
+		// One at the scene's root, with no camera of its own, takes the main camera.
+		var backdrop = new GameObject("Backdrop").AddComponent<PrankStretchToFillScreen>();
+		Play.Do("wait 0.02");
+		Assert.Equal(Camera.main, backdrop.cam);
 	}
 
 	[Fact]

@@ -133,12 +133,13 @@ namespace BriveRo
 		private void Start()
 		{
 			// A button that starts with the checker as a child is the default. It stores its
-			// choice at once, so PlayerPrefs is never empty for its key.
+			// choice at once where none is stored, so PlayerPrefs is never empty for its key.
 			foreach (Transform t in this.transform)
 			{
 				if(checkerTransform.Equals(t))
 				{
-					ActionSimple();
+					if (Type.Items == type || string.Empty == PlayerPrefs.GetString(Type.Seconds == type || Type.Touches == type ? SECONDS_OR_TOUCHES_TAG : ITEMS_TYPE_TAG, string.Empty))
+						ActionSimple();
 					break;
 				}
 			}

@@ -159,12 +159,11 @@ namespace BriveRo
 				_prankStretchToFillScreen = go.GetComponent<PrankStretchToFillScreen>();
 				_prankStretchToFillScreen.InitCamera();
 
-				// The screen position is saved first because the next line replaces _lastTouchPos
-				// with a world position.
+				// _lastTouchPos stays a screen position, so a second placed prefab is placed from it too.
 				_prankPrefabSettings.screenTouchPos = _lastTouchPos;
-				_lastTouchPos = _prankStretchToFillScreen.cam.ScreenToWorldPoint(_lastTouchPos);
-				_prankPrefabSettings.worldTouchPos  = _lastTouchPos;
-				go.transform.position = new Vector3(_lastTouchPos.x, _lastTouchPos.y, go.transform.position.z);
+				Vector3 worldTouchPos = _prankStretchToFillScreen.cam.ScreenToWorldPoint(_lastTouchPos);
+				_prankPrefabSettings.worldTouchPos  = worldTouchPos;
+				go.transform.position = new Vector3(worldTouchPos.x, worldTouchPos.y, go.transform.position.z);
 			}
 		}
 	}

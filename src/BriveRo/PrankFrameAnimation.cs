@@ -51,7 +51,7 @@ namespace BriveRo {
             // Keeps currentLevel a valid index into animFramesLevels even when edited from the
             // inspector or by the loop.
             currentLevel = (int)Mathf.Clamp(currentLevel, 0, animFramesLevels.Count - 1);
-            if (isDebugMode) {
+            if (isDebugMode && null != _pps) {
                 if (Input.touchCount > 0) {
                     foreach (Touch t in Input.touches) {
                         if (t.phase.Equals(TouchPhase.Began) || t.phase.Equals(TouchPhase.Moved)) {

@@ -31,7 +31,7 @@ namespace BriveRo{
 
 		public void InitCamera(){
 			// Falls back to the parent's camera, then this object's own, then the main camera.
-			if(null==cam && null==GetComponent<Camera>()){
+			if(null==cam && null==GetComponent<Camera>() && null!=transform.parent){
 				cam=transform.parent.GetComponent<Camera>();
 			}
 			if(null==cam){

@@ -118,8 +118,6 @@ namespace DraraDor
 								QualatraTools.PlayerPrefs.SetInt("LastLevelPlayed",0);
 							}
 
-	                        LoadLevel();
-
 							// The first four levels of group 1 skip the video ad.
 							if(LevelManager.GetCurrentLevelInCurrentGroup() <= 4 && LevelManager.GetCurrentGroup() == 1)
 							{
@@ -233,7 +231,7 @@ namespace DraraDor
 			}
 	        else if (null == LevelCompleted.eventListener)
 	        {
-	            Application.LoadLevel(gameSceneName);
+	            LoadLevel();
 	        }
 	    }
 		

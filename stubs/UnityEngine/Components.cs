@@ -207,7 +207,7 @@ namespace UnityEngine.AI
 		public float speed = 3.5f;
 		public Vector3 destination;
 		public Vector3 velocity;
-		public bool hasPath;
+		public bool hasPath, isStopped;
 		public bool isOnOffMeshLink => false;
 		public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
 
@@ -218,21 +218,25 @@ namespace UnityEngine.AI
 			return true;
 		}
 
+		// Stop holds the agent until Resume; a new destination does not move a stopped agent.
 		public void Stop()
 		{
-			hasPath = false;
+			isStopped = true;
 			velocity = Vector3.zero;
 		}
 
+		public void Resume() => isStopped = false;
+
 		internal void Step(float dt)
 		{
-			if (!hasPath || dt == 0) return;
+			if (!hasPath || isStopped || dt == 0) return;
 			Vector3 way = destination - transform.position;
 			float step = speed * dt, distance = way.magnitude;
 			if (distance <= step)
 			{
 				transform.position = destination;
-				Stop();
+				hasPath = false;
+				velocity = Vector3.zero;
 				return;
 			}
 			velocity = way / distance * speed;

@@ -67,9 +67,7 @@ public static partial class Scenes
 	{
 		var g = Obj(name, x, y, 0, parent);
 		g.Box(Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f));
-		var input = g.Add<tk2dUIItem>();
-		(input.downMessage, input.upMessage, input.clickMessage) = ("OnClickDown", "OnClickUp", "OnClick");
-		input.followPointer = type < 0;
+		g.Add<tk2dUIItem>().followPointer = type < 0;
 		var b = g.Add<ControlButtons>();
 		b.buttonType = type;
 		b.camera2D = camera2D;

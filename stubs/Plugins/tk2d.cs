@@ -1,11 +1,11 @@
 // Stand-in for 2D Toolkit (tk2dCamera, tk2dUIItem, tk2dTextMesh): the camera of the on-screen
-// controls, which hands the pointer to them as 2D Toolkit's UI input does, the controls' button
-// setup, and a text mesh that holds its text; nothing is drawn.
+// controls, which hands the pointer to them as 2D Toolkit's UI input does, the controls' button,
+// and a text mesh that holds its text; nothing is drawn.
 using UnityEngine;
 
 // Each frame the first touch, or else mouse button 0, is cast through this object's Camera. Going
-// down over a tk2dUIItem's collider sends the item its down message; the release sends its up
-// message, and its click message where the pointer ends over the same item. A held item that
+// down over a tk2dUIItem's collider sends the item OnClickDown; the release sends OnClickUp, and
+// OnClick where the pointer ends over the same item. A held item that
 // follows the pointer keeps the offset it was taken at.
 public class tk2dCamera : MonoBehaviour
 {
@@ -27,15 +27,15 @@ public class tk2dCamera : MonoBehaviour
 		if (down && (held = Under(cam, pointer)))
 		{
 			offset = held.transform.position - OnPlane(cam, pointer, held.transform);
-			held.Send(held.downMessage);
+			held.SendMessage("OnClickDown", SendMessageOptions.DontRequireReceiver);
 		}
 		if (!held) return;
 		if (held.followPointer) held.transform.position = OnPlane(cam, pointer, held.transform) + offset;
 		if (!up) return;
 		tk2dUIItem released = held;
 		held = null;
-		released.Send(released.upMessage);
-		if (Under(cam, pointer) == released) released.Send(released.clickMessage);
+		released.SendMessage("OnClickUp", SendMessageOptions.DontRequireReceiver);
+		if (Under(cam, pointer) == released) released.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	static tk2dUIItem Under(Camera cam, Vector3 pointer)
@@ -50,17 +50,10 @@ public class tk2dCamera : MonoBehaviour
 		cam.ScreenToWorldPoint(new Vector3(pointer.x, pointer.y, cam.WorldToScreenPoint(item.position).z));
 }
 
-// A control's button setup: the messages it is sent (none where empty) and whether it follows a
-// held pointer.
+// A control's button: whether it follows a held pointer.
 public class tk2dUIItem : MonoBehaviour
 {
-	public string downMessage = "", upMessage = "", clickMessage = "";
 	public bool followPointer;
-
-	internal void Send(string message)
-	{
-		if (message.Length > 0) SendMessage(message, SendMessageOptions.DontRequireReceiver);
-	}
 }
 
 public class tk2dTextMesh : MonoBehaviour

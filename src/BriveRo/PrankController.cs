@@ -95,7 +95,7 @@ namespace BriveRo
 					}
 				}
 			}
-			else if (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1) || Input.GetMouseButtonUp(2))
+			else if (Input.GetMouseButtonUp(QualatraManager.MOUSE_LEFT) || Input.GetMouseButtonUp(QualatraManager.MOUSE_RIGHT) || Input.GetMouseButtonUp(QualatraManager.MOUSE_MIDDLE))
 			{
 				_touchCount ++;
 				_lastTouchPos = Input.mousePosition;

@@ -75,11 +75,11 @@ namespace DraraDor
 	                    }
 
 	                }
-	                else if (Input.GetMouseButtonUp(0))
+	                else if (Input.GetMouseButtonUp(QualatraManager.MOUSE_LEFT))
 	                {
 	                    currTouchPos = LevelCompleted.instance.cam.ScreenToWorldPoint(Input.mousePosition);
 	                }
-	                else if (Input.GetMouseButtonDown(0))
+	                else if (Input.GetMouseButtonDown(QualatraManager.MOUSE_LEFT))
 	                {
 	                    currTouchPos = LevelCompleted.instance.cam.ScreenToWorldPoint(Input.mousePosition);
 	                    pressStarted = true;

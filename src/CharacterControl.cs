@@ -153,7 +153,7 @@ public class CharacterControl : MonoBehaviour {
 	void InstanceItem(int idx)
 	{
 		if (!itemInHand){
-			itemInHand = (GameObject)Instantiate(items[itemID], itemPoint[0].position, itemPoint[0].rotation);
+			itemInHand = Instantiate(items[itemID], itemPoint[0].position, itemPoint[0].rotation);
 			itemInHand.transform.parent = itemPoint[0];
 			itemInHand.transform.localPosition = Vector3.zero;
 			itemInHand.transform.localRotation = Quaternion.identity;
@@ -189,7 +189,7 @@ public class CharacterControl : MonoBehaviour {
 				itemInHand.GetComponent<ItemCtrl>().waitTime = 1;
 			}
 			
-			Vector3 direction = (transform.forward+ Vector3.up*0.25f).normalized * throughPower[dw];;
+			Vector3 direction = (transform.forward+ Vector3.up*0.25f).normalized * throughPower[dw];
 			itemInHand.GetComponent<Rigidbody>().AddForce(direction);
 			
 			itemInHand.GetComponent<ItemCtrl>().InitBullet();

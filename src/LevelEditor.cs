@@ -56,9 +56,9 @@ public class LevelEditor : MonoBehaviour
             ResourcePath = ResourcePath.Replace(".prefab", string.Empty);
             print(ResourcePath);
 
-            GameObject sprite = Resources.Load(ResourcePath, typeof(GameObject)) as GameObject; ;
+            GameObject sprite = Resources.Load(ResourcePath, typeof(GameObject)) as GameObject;
             // Each pass overwrites CreatedLevel with the last piece placed; its parent holds the whole level.
-            CreatedLevel = Instantiate(sprite, Details.position, Details.Rotation)  as GameObject;
+            CreatedLevel = Instantiate(sprite, Details.position, Details.Rotation);
             CreatedLevel.transform.parent = anEmptyObject.transform;
 
             //transform our created prefab

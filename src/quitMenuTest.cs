@@ -101,8 +101,8 @@ public class quitMenuTest : MonoBehaviour {
 		}
 	
 		// define size proportion	
-		float heightproportion = (float)Screen.height/(float)imageBackground.height*1.0f;
-		float widthproportion = (float)Screen.width/(float)imageBackground.width*1.0f;
+		float heightproportion = (float)Screen.height/imageBackground.height;
+		float widthproportion = (float)Screen.width/imageBackground.width;
 		
 		// compute size of the pack
 		imageSizeY = imageBackground.height/2.0f*imageSize;

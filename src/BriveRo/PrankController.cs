@@ -129,7 +129,7 @@ namespace BriveRo
 			if (null != soundPrefab)
 			{
 				// The local variable hides the field. this.soundPrefab is the template.
-				GameObject soundPrefab = GameObject.Instantiate(this.soundPrefab) as GameObject;
+				GameObject soundPrefab = GameObject.Instantiate(this.soundPrefab);
 				
 				soundPrefab.transform.parent         = soundAnchor;
 				// The template's local offset is reapplied because reparenting keeps the world
@@ -141,7 +141,7 @@ namespace BriveRo
 
 			if (null != otherPrefab)
 			{
-				GameObject otherPrefab = GameObject.Instantiate(this.otherPrefab) as GameObject;
+				GameObject otherPrefab = GameObject.Instantiate(this.otherPrefab);
 				otherPrefab.transform.parent         = otherAnchor;
 				otherPrefab.transform.localPosition  = this.otherPrefab.transform.localPosition;
 

@@ -24,7 +24,7 @@ namespace BriveRo {
         /// instead of throwing.
         /// </summary>
         void SetFrameInCurrentLevelByIndex(int index) {
-            _currentFrame = animFramesLevels[currentLevel].levelAnimationFrames[(int)Mathf.Clamp(index, 0, animFramesLevels[currentLevel].levelAnimationFrames.Count - 1)];
+            _currentFrame = animFramesLevels[currentLevel].levelAnimationFrames[Mathf.Clamp(index, 0, animFramesLevels[currentLevel].levelAnimationFrames.Count - 1)];
         }
         private void OnGUI() {
             GUI.depth = -9999999;
@@ -50,7 +50,7 @@ namespace BriveRo {
         void Update() {
             // Keeps currentLevel a valid index into animFramesLevels even when edited from the
             // inspector or by the loop.
-            currentLevel = (int)Mathf.Clamp(currentLevel, 0, animFramesLevels.Count - 1);
+            currentLevel = Mathf.Clamp(currentLevel, 0, animFramesLevels.Count - 1);
             if (isDebugMode && null != _pps) {
                 if (Input.touchCount > 0) {
                     foreach (Touch t in Input.touches) {

@@ -58,7 +58,7 @@ namespace DraraDor
 			LevelCompleted.success = success;
 			
 			//Create prefab levelCompleted
-			levelCompletedGameObj = Instantiate(levelCompletedPrefab) as GameObject;
+			levelCompletedGameObj = Instantiate(levelCompletedPrefab);
 		}
 		
 		void Delete()

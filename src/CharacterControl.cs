@@ -183,13 +183,13 @@ public class CharacterControl : MonoBehaviour {
 		if (itemInHand){
 			itemInHand.transform.parent = null;
 			itemInHand.GetComponent<Rigidbody>().isKinematic = false;
-			int dw = chrAnimator.GetInteger("AttackIdx")-1;
-			if (dw < 0 )	{
-				dw = 0;
+			int powerIndex = chrAnimator.GetInteger("AttackIdx")-1;
+			if (powerIndex < 0 )	{
+				powerIndex = 0;
 				itemInHand.GetComponent<ItemCtrl>().waitTime = 1;
 			}
 			
-			Vector3 direction = (transform.forward+ Vector3.up*0.25f).normalized * throughPower[dw];
+			Vector3 direction = (transform.forward+ Vector3.up*0.25f).normalized * throughPower[powerIndex];
 			itemInHand.GetComponent<Rigidbody>().AddForce(direction);
 			
 			itemInHand.GetComponent<ItemCtrl>().InitBullet();

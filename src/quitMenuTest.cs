@@ -195,7 +195,7 @@ public class quitMenuTest : MonoBehaviour {
 	// initialize rayban icon
 	
 	void RayBanObject() {	
-		// Only one blocker object exists at a time; it is found by the name given on line 194.
+		// Only one blocker object exists at a time; it is found by the name given below.
 		if (GameObject.Find("RayBan Object (Quit Menu)") == null) {	
 					
 			m_Camera = Camera.main;

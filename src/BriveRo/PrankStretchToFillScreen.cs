@@ -8,10 +8,10 @@ namespace BriveRo{
 		public Camera cam;
 
 		/// <summary>
-		/// f1 and f2 are screen-to-reference ratios; a 1280 by 1920 screen against 640 by 960 gives
-		/// 2 and 2.
+		/// widthRatio and heightRatio are screen-to-reference ratios; a 1280 by 1920 screen against
+		/// 640 by 960 gives 2 and 2.
 		/// </summary>
-		public float f1, f2;
+		public float widthRatio, heightRatio;
 
 		public float width=640;
 		public float height=960;
@@ -53,18 +53,18 @@ namespace BriveRo{
 			// compound the change.
 			if(this==instance){
 				if(cam.orthographic){
-					cam.orthographicSize=startCamSize*f2;
+					cam.orthographicSize=startCamSize*heightRatio;
 				} else {
-					cam.fieldOfView=startCamSize*f2;
+					cam.fieldOfView=startCamSize*heightRatio;
 				}
 			}
 			
-			transform.localScale=new Vector3(startScale.x*f1,startScale.y*f2,startScale.z);
+			transform.localScale=new Vector3(startScale.x*widthRatio,startScale.y*heightRatio,startScale.z);
 		}
 
 		public void SetScale(){
-			f1=Screen.width/width;
-			f2=Screen.height/height;
+			widthRatio=Screen.width/width;
+			heightRatio=Screen.height/height;
 		}
 
 	}

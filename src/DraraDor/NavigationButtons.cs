@@ -19,7 +19,7 @@ namespace DraraDor
 	
 		private int checkValue;
 		private Vector3 currTouchPos;
-        private float _startTime, _tmpFloat;
+        private float _startTime, _fadeAlpha;
 		
 		public string gameFinishScene = "gameFinishScene";
 	    public string gameSceneName = "GAME";
@@ -45,12 +45,12 @@ namespace DraraDor
 		
 			
 	        // Takes 10% longer than the score count; at 3 seconds it is fully visible at 3.3 s.
-	        _tmpFloat = (Time.time - _startTime) / (LevelCompleted.secondsCountPoints*1.1f);
-	        _tmpFloat = Mathf.Clamp01(_tmpFloat);
-            GetComponent<Renderer>().material.SetColor("_Color", new Color(1f, 1f, 1f, _tmpFloat));
+	        _fadeAlpha = (Time.time - _startTime) / (LevelCompleted.secondsCountPoints*1.1f);
+	        _fadeAlpha = Mathf.Clamp01(_fadeAlpha);
+            GetComponent<Renderer>().material.SetColor("_Color", new Color(1f, 1f, 1f, _fadeAlpha));
 
             // Input is ignored until the fade reaches 0.875.
-            if (_tmpFloat < 0.875f) //if more than 0.875f of 1 then handle buttons
+            if (_fadeAlpha < 0.875f) //if more than 0.875f of 1 then handle buttons
 	        {
 	            return;
 	        }

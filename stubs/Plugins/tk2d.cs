@@ -5,8 +5,8 @@ using UnityEngine;
 
 // Each frame the first touch, or else mouse button 0, is cast through this object's Camera. Going
 // down over a tk2dUIItem's collider sends the item OnClickDown; the release sends OnClickUp, and
-// OnClick where the pointer ends over the same item. A held item that
-// follows the pointer keeps the offset it was taken at.
+// OnClick where the pointer ends over the same item. A held item that follows the pointer keeps the
+// offset it was taken at.
 public class tk2dCamera : MonoBehaviour
 {
 	tk2dUIItem held;
